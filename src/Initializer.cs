@@ -1,11 +1,9 @@
 using DG.Tweening;
 using Firebase;
 using UnityEngine;
-using UnityEngine.Monetization;
 using UnityEngine.SceneManagement;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using System;
 
 public class Initializer : MonoBehaviour

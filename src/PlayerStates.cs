@@ -1,0 +1,8 @@
+public enum PlayerStates
+{
+	MainMenu,
+	Starting,
+	Playing,
+	Respawning,
+	RewardPanel
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Pooled warning. MissilesController sets it up and activates it; it slides from initialPos to
+/// finalPos along the edge, then launches MissileToSpawn and goes back to the pool.
+/// </summary>
+public class Warnings : MonoBehaviour
+{
+	public Vector2 initialPos;
+	public Vector2 finalPos;
+	public GameObject MissileToSpawn;
+	public SpriteRenderer spr;
+	public Animator animator;
+
+	public float Duration = 1f;
+	float currentTime;
+
+	void OnEnable()
+	{
+		currentTime = 0;
+		transform.position = initialPos;
+	}
+
+	void Update()
+	{
+		currentTime += Time.deltaTime;
+		transform.position = Vector2.Lerp(initialPos, finalPos, currentTime / Duration);
+		if (currentTime >= Duration)
+		{
+			MissileToSpawn.SetActive(true);
+			GameController._instance.missilesController.RemoveWarning(gameObject);
+		}
+	}
+}

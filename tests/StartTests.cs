@@ -1,0 +1,10 @@
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void Placeholder()
+	{
+		Assert.True(true);
+	}
+}
