@@ -231,7 +231,6 @@ public class CharController : MonoBehaviour
 		else
 		{
 			gameController.Invoke("GameOver",1.3f);
-			PlayerDead();
 		}		
 	}
 

@@ -187,7 +187,7 @@ public class GameController : MonoBehaviour
 			}
 
 			//Check for achivements
-			totalTimeSpentInGame = previousTimeSpent + 1;
+			totalTimeSpentInGame = previousTimeSpent + distanceCovered;
 			if (totalTimeSpentInGame > 300 && totalTimeSpentInGame < 400)
 			{
 				if (CurrentGameMode == 1)
@@ -247,7 +247,7 @@ public class GameController : MonoBehaviour
 		uiController.PlayNearMissEffect(pos);
 
 		//Handle Achievements
-		achievementController.NearMissAchievement(PlayerPrefs.GetInt(Constants.key_NearMissCount) + closeEncounter);
+		achievementController.NearMissAchievement(PlayerPrefs.GetInt(Constants.key_NearMissCount) + 1);
 	    PlayerPrefs.SetInt(Constants.key_NearMissCount, PlayerPrefs.GetInt(Constants.key_NearMissCount) + 1);
 
 		AddScore(Per_closeEncounterScore);
@@ -545,11 +545,11 @@ public class GameController : MonoBehaviour
 		#region //Save UpdatedTime In Here
 		if (CurrentGameMode == 1)
 		{
-			PlayerPrefs.SetInt(Constants.key_DodgeModeTimeCount, previousTimeSpent);
+			PlayerPrefs.SetInt(Constants.key_DodgeModeTimeCount, totalTimeSpentInGame);
 		}
 		else if (CurrentGameMode == 2)
 		{
-			PlayerPrefs.SetInt(Constants.key_DefendModeTimeCount, previousTimeSpent);
+			PlayerPrefs.SetInt(Constants.key_DefendModeTimeCount, totalTimeSpentInGame);
 		}
 		#endregion
 

@@ -129,7 +129,7 @@ public class Missiles : MonoBehaviour
 
 		if (moveObject)
 		{
-			transform.Translate(inDrection * speed * Time.deltaTime, Space.World);
+			transform.Translate(inDrection * speed * Time.deltaTime, Space.Self);
 		}
 
 		if (isDeviating)
@@ -202,15 +202,15 @@ public class Missiles : MonoBehaviour
 		initialRotateAngle = new Vector3(0, 0, WrapAngle(transform.eulerAngles.z));
 		finalRotateAngle = new Vector3(0, 0, WrapAngle(angle - 90));
 
-		// Both angles are wrapped to ±180, so a gap over 300 means the short turn crosses ±180.
+		// Both angles are wrapped to ±180, so a gap over 180 means the short turn crosses ±180.
 		// Example: from 170 to -175 (gap -345) the target becomes 185, a 15 degree turn.
-		if (finalRotateAngle.z - initialRotateAngle.z < -300)
+		if (finalRotateAngle.z - initialRotateAngle.z < -180)
 		{
 			var _z = (float)finalRotateAngle.z;
 			_z = 360 + _z;
 			finalRotateAngle = new Vector3(finalRotateAngle.x, finalRotateAngle.y, _z);
 		}
-		else if (finalRotateAngle.z - initialRotateAngle.z > 300)
+		else if (finalRotateAngle.z - initialRotateAngle.z > 180)
 		{
 			var _z = (float)finalRotateAngle.z;
 			_z -= 360;

@@ -46,7 +46,7 @@ public class Stars : MonoBehaviour
 
 	/// <summary>
 	/// Flips each star. Alpha above 0.5 fades to 0–0.3, otherwise it rises to 0.7–1. Scale x above
-	/// 0.25 goes to 0.3–0.5, otherwise to 0–0.2.
+	/// 0.25 shrinks to 0–0.2, otherwise it grows to 0.3–0.5.
 	/// </summary>
 	public void StartLerp()
 	{
@@ -63,12 +63,12 @@ public class Stars : MonoBehaviour
 		initialScale = transform.localScale;
 		if(initialScale.x > 0.25)
         {
-			var _value = Random.Range(.3f, .5f);
+			var _value = Random.Range(0.0f, .2f);
 			finalScale = new Vector3(_value, _value, _value);
 		}
         else
         {
-			var _value = Random.Range(0.0f, .2f);
+			var _value = Random.Range(.3f, .5f);
 			finalScale = new Vector3(_value, _value, _value);
 		}		
 

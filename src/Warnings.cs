@@ -12,7 +12,7 @@ public class Warnings : MonoBehaviour
 	public SpriteRenderer spr;
 	public Animator animator;
 
-	public float Duration = 1f;
+	float warningTime = 1f;
 	float currentTime;
 
 	void OnEnable()
@@ -24,8 +24,8 @@ public class Warnings : MonoBehaviour
 	void Update()
 	{
 		currentTime += Time.deltaTime;
-		transform.position = Vector2.Lerp(initialPos, finalPos, currentTime / Duration);
-		if (currentTime >= Duration)
+		transform.position = Vector2.Lerp(initialPos, finalPos, currentTime / warningTime);
+		if (currentTime >= warningTime)
 		{
 			MissileToSpawn.SetActive(true);
 			GameController._instance.missilesController.RemoveWarning(gameObject);
