@@ -145,7 +145,7 @@ public static class Scenes
 		var menu = ui.mainMenUI = Panel("MainMenu", canvas.transform, true);
 		ui.Txt_BestScore = Txt("Txt_BestScore", menu.transform);
 		ui.Txt_LastScore = Txt("Txt_LastScore", menu.transform, "Last: 0");
-		ui.headerMenu = UI("Header", menu.transform);
+		ui.headerMenu = UI("Header", canvas.transform);
 		ui.Txt_Currency = Txt("Txt_Currency", ui.headerMenu.transform);
 		ui.Txt_UpdateCurrency = Txt("Txt_UpdateCurrency", ui.headerMenu.transform);
 		ui.Txt_UpdateCurrency.gameObject.SetActive(false);

@@ -11,7 +11,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutElastic }
+    public enum Ease { OutElastic }
 
     public class Tweener
     {

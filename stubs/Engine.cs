@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameTime = 1f / 60;
+        internal const float FrameTime = 1f / 60;
         internal const float FixedTime = 0.02f;
 
         internal static List<GameObject> objects = new List<GameObject>();

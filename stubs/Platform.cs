@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace Firebase
 {
-    public enum DependencyStatus { Available, UnavailableOther }
+    public enum DependencyStatus { Available }
 
     public static class FirebaseApp
     {
@@ -28,7 +28,7 @@ namespace DeadMosquito.AndroidGoodies
 
 namespace Unity.Notifications.Android
 {
-    public enum Importance { Low, Default, High }
+    public enum Importance { Default }
 
     public class AndroidNotificationChannel
     {
