@@ -78,10 +78,10 @@ public static class Scenes
 		plane.PlaneCrashed_Clip = clips(2);
 		var nearMiss = Obj("NearMiss", plane.transform, typeof(BoxCollider2D));
 		nearMiss.tag = "NearMiss";
-		var planeShield = Obj("Shield", plane.transform, typeof(SpriteRenderer));
+		var planeShield = Obj("spr_Shield", plane.transform, typeof(SpriteRenderer));
 		plane.spr_Shield = planeShield.GetComponent<SpriteRenderer>();
 		plane.spr_Shield.color = new Color(1, 1, 1, 0.3f);
-		plane.TrailObj = Obj("Trail", plane.transform);
+		plane.TrailObj = Obj("TrailObj", plane.transform);
 		plane.Explosion = Obj("Explosion", null, typeof(SpriteRenderer));
 		plane.Explosion.SetActive(false);
 		plane.BonusObj = Obj("BonusObj", null, typeof(SpriteRenderer), typeof(Bonus));
@@ -90,11 +90,11 @@ public static class Scenes
 
 		var prefabs = Obj("Prefabs", null);
 		prefabs.SetActive(false);
-		var blast = Obj("Blast", prefabs.transform, typeof(SpriteRenderer));
+		var blast = Obj("blastObj", prefabs.transform, typeof(SpriteRenderer));
 		var missiles = game.missilesController = Obj("MissilesController", null, typeof(MissilesController)).GetComponent<MissilesController>();
 		audio.missilesController = missiles;
-		missiles.MissilesHolder = Obj("Missiles", null).transform;
-		missiles.WarningHolder = Obj("Warnings", null).transform;
+		missiles.MissilesHolder = Obj("MissilesHolder", null).transform;
+		missiles.WarningHolder = Obj("WarningHolder", null).transform;
 		missiles.MissilesSprites = missiles.WarningSprites = sprites(5);
 		missiles.MissilesSounds = clips(2);
 		missiles.MissileSettings = new[]
@@ -131,51 +131,51 @@ public static class Scenes
 		}
 
 		// The UI.
-		var canvas = UI("Canvas", null);
+		var canvas = UI("canvas", null);
 		canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 1920);
 		var ui = game.uiController = canvas.AddComponent<UIController>();
 		ui.canvas = canvas;
 		ui.FadeImage = UI("FadeImage", canvas.transform, typeof(Image)).GetComponent<Image>();
 		ui.FadeImage.color = new Color(0, 0, 0, 1);
 		ui.NearMissText = new[] { "Close!", "Near Miss!", "Whoa!" };
-		ui.Prefab_scoreEffect = Txt("ScoreEffect", prefabs.transform);
-		ui.Prefab_NearMissEffect = Txt("NearMissEffect", prefabs.transform);
+		ui.Prefab_scoreEffect = Txt("Prefab_scoreEffect", prefabs.transform);
+		ui.Prefab_NearMissEffect = Txt("Prefab_NearMissEffect", prefabs.transform);
 		ui.spr_SoundOff = ui.spr_SoundOn = ui.spr_SfxOff = ui.spr_SfxOn = ui.Spr_Sorry = ui.Spr_Cool = blank;
 
-		var menu = ui.mainMenUI = Panel("MainMenu", canvas.transform, true);
+		var menu = ui.mainMenUI = Panel("mainMenUI", canvas.transform, true);
 		ui.Txt_BestScore = Txt("Txt_BestScore", menu.transform);
 		ui.Txt_LastScore = Txt("Txt_LastScore", menu.transform, "Last: 0");
-		ui.headerMenu = UI("Header", canvas.transform);
+		ui.headerMenu = UI("headerMenu", canvas.transform);
 		ui.Txt_Currency = Txt("Txt_Currency", ui.headerMenu.transform);
 		ui.Txt_UpdateCurrency = Txt("Txt_UpdateCurrency", ui.headerMenu.transform);
 		ui.Txt_UpdateCurrency.gameObject.SetActive(false);
 		ui.BtnNoAds = UI("BtnNoAds", ui.headerMenu.transform, typeof(Button)).GetComponent<Button>();
-		ui.settingsDrawer = UI("SettingsDrawer", ui.headerMenu.transform).GetComponent<RectTransform>();
-		ui.soundBtn = UI("SoundBtn", ui.settingsDrawer, typeof(Image)).GetComponent<RectTransform>();
+		ui.settingsDrawer = UI("settingsDrawer", ui.headerMenu.transform).GetComponent<RectTransform>();
+		ui.soundBtn = UI("soundBtn", ui.settingsDrawer, typeof(Image)).GetComponent<RectTransform>();
 		ui.soundImage = ui.soundBtn.GetComponent<Image>();
-		ui.sfxImage = UI("SfxBtn", ui.settingsDrawer, typeof(Image)).GetComponent<Image>();
-		ui.rateBtn = UI("RateBtn", ui.settingsDrawer).GetComponent<RectTransform>();
+		ui.sfxImage = UI("sfxImage", ui.settingsDrawer, typeof(Image)).GetComponent<Image>();
+		ui.rateBtn = UI("rateBtn", ui.settingsDrawer).GetComponent<RectTransform>();
 		ui.TTS_image = UI("TTS_image", menu.transform, typeof(Image)).GetComponent<Image>();
-		ui.footerMenu = UI("Footer", menu.transform);
-		var gift = UI("Gift", ui.footerMenu.transform, typeof(Image));
+		ui.footerMenu = UI("footerMenu", menu.transform);
+		var gift = UI("giftImage", ui.footerMenu.transform, typeof(Image));
 		Txt("Txt_Gift", gift.transform, "Free Gift!");
 		gift.SetActive(false);
 		Set(game.giftsController, "giftImage", gift.GetComponent<Image>());
-		Set(game.giftsController, "timeText", Txt("Txt_GiftTime", ui.footerMenu.transform));
+		Set(game.giftsController, "timeText", Txt("timeText", ui.footerMenu.transform));
 		var shine = UI("Shine", ui.footerMenu.transform, typeof(Image), typeof(Animator), typeof(ShineController)).GetComponent<ShineController>();
 		shine.animator = shine.GetComponent<Animator>();
 		shine.animator.states["Shine"] = (1f, "AnimEnd");
 		shine.ShineSlash = shine.transform;
 		shine.ShineBg = shine.GetComponent<Image>();
 
-		var play = ui.gamePlayUI = Panel("GamePlay", canvas.transform, false);
+		var play = ui.gamePlayUI = Panel("gamePlayUI", canvas.transform, false);
 		ui.Txt_Distance = Txt("Txt_Distance", play.transform, "0");
 		ui.Txt_Level = Txt("Txt_Level", play.transform, "0");
 		ui.Txt_CurrentScore = Txt("Txt_CurrentScore", play.transform, "0");
 		ui.Img_HealthBar = UI("Img_HealthBar", play.transform, typeof(Image)).GetComponent<Image>();
 		ui.BtnPause = UI("BtnPause", play.transform);
-		ui.scoreEffectholder = UI("ScoreEffects", play.transform).transform;
-		ui.NearMissEffectholder = UI("NearMissEffects", play.transform).transform;
+		ui.scoreEffectholder = UI("scoreEffectholder", play.transform).transform;
+		ui.NearMissEffectholder = UI("NearMissEffectholder", play.transform).transform;
 		ui.SaveMePanel = Panel("SaveMePanel", play.transform, false);
 		ui.SaveMePanel.transform.localScale = Vector3.zero;
 		ui.PausePanel = Panel("PausePanel", play.transform, false);
@@ -186,7 +186,7 @@ public static class Scenes
 		countdown.states["321"] = (3f, "AnimEnd");
 		countdown.entryState = "321";
 
-		var over = ui.gameOverUI = Panel("GameOver", canvas.transform, false);
+		var over = ui.gameOverUI = Panel("gameOverUI", canvas.transform, false);
 		ui.Txt_FinalScore = Txt("Txt_FinalScore", over.transform, "0");
 		ui.Txt_UpdateFinalScore = Txt("Txt_UpdateFinalScore", over.transform);
 		ui.Txt_UpdateFinalScore.gameObject.SetActive(false);

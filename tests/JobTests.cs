@@ -19,7 +19,7 @@ public class JobTests : GameTest
 		Assert.True(ui.mainMenUI.activeInHierarchy);
 		Assert.Equal("40", Text("Txt_Currency"));
 		Assert.Equal("Best: 17", Text("Txt_BestScore"));
-		Assert.True(Find("Gift").activeInHierarchy);
+		Assert.True(Find("giftImage").activeInHierarchy);
 	}
 
 	[Fact]
@@ -272,8 +272,8 @@ public class JobTests : GameTest
 		Do("press GiftsController.CollectGift", "wait 1.5");
 		Assert.Equal("10", Text("Txt_Currency"));
 		Assert.True(ui.YouGotCoinsUI.activeSelf);
-		Assert.Equal("04\n59", Text("Txt_GiftTime"));
-		Assert.False(Find("Gift").activeSelf);
+		Assert.Equal("04\n59", Text("timeText"));
+		Assert.False(Find("giftImage").activeSelf);
 
 		Do("press UIController.Panel_Close YouGotCoinsUI", "press GiftsController.CollectGift", "wait 1");
 		Assert.Equal(10, game.totalCurrency);
