@@ -32,14 +32,14 @@ public static class Scenes
 	static void Game()
 	{
 		Panels.Clear();
-		var blank = new Sprite { name = "Blank", bounds = new Bounds(Vector3.zero, Vector3.one) };
+		var blank = new Sprite { name = "Blank", bounds = new Bounds { size = Vector3.one } };
 		var clip = new AudioClip { name = "Blank", length = 0.3f };
 		Sprite[] sprites(int n) => Enumerable.Repeat(blank, n).ToArray();
 		AudioClip[] clips(int n) => Enumerable.Repeat(clip, n).ToArray();
 
 		Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
 		Obj("Background", null, typeof(SpriteRenderer), typeof(BgScaleToScreenSize)).GetComponent<SpriteRenderer>().sprite =
-			new Sprite { name = "Background", bounds = new Bounds(Vector3.zero, new Vector3(10.8f, 19.2f, 0)) };
+			new Sprite { name = "Background", bounds = new Bounds { size = new Vector3(10.8f, 19.2f, 0) } };
 		var stars = Obj("Stars", null, typeof(StarsController)).transform;
 		for (int i = 0; i < 6; i++)
 		{

@@ -30,8 +30,6 @@ namespace UnityEngine
             GameObjectOf(target).transform.root.gameObject.keptOnLoad = true;
         }
 
-        public override string ToString() => name;
-
         static GameObject GameObjectOf(Object o) => o as GameObject ?? ((Component)o).gameObject;
 
         // Copies the object tree with its components; references inside the tree point at the copies.
@@ -313,7 +311,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         float angle;
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
         public Transform root => parent == null ? this : parent.root;
 
         public void SetParent(Transform newParent)

@@ -14,14 +14,13 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id, storeSpecificId;
-        public ProductType type;
     }
 
     public class Product
     {
-        public Product(string id, ProductType type)
+        public Product(string id)
         {
-            definition = new ProductDefinition { id = id, storeSpecificId = id, type = type };
+            definition = new ProductDefinition { id = id, storeSpecificId = id };
         }
 
         public ProductDefinition definition { get; }
@@ -79,7 +78,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.all.Add(new Product(id, type));
+            products.all.Add(new Product(id));
             return this;
         }
     }

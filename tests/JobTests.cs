@@ -365,8 +365,8 @@ public class JobTests : GameTest
 		Assert.Equal(0, game.totalCurrency);
 		Assert.True(ui.BtnNoAds.interactable);
 
-		game.iAP_Manager.ProcessPurchase(new PurchaseEventArgs(new Product(IAP_Manager.PRODUCT_5000_STARS, ProductType.Consumable)));
-		game.iAP_Manager.ProcessPurchase(new PurchaseEventArgs(new Product(IAP_Manager.PRODUCT_NO_ADS, ProductType.NonConsumable)));
+		game.iAP_Manager.ProcessPurchase(new PurchaseEventArgs(new Product(IAP_Manager.PRODUCT_5000_STARS)));
+		game.iAP_Manager.ProcessPurchase(new PurchaseEventArgs(new Product(IAP_Manager.PRODUCT_NO_ADS)));
 		Assert.Equal(5000, game.totalCurrency);
 		Assert.False(ui.BtnNoAds.interactable);
 		Assert.Equal(1, PlayerPrefs.GetInt("adsDisabled"));
