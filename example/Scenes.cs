@@ -234,10 +234,11 @@ public static class Scenes
 			selection.Trails[i] = Obj("PlaneTrail" + (i + 1), plane.TrailObj.transform);
 		}
 
-		// The theme shop: one ThemeSelection a mode, three themes each, the first owned.
+		// The theme shop: one ThemeSelection a mode, three themes each, the first owned and centred.
 		var themeShop = Panel("ThemeShop", Overlay(canvas), false);
 		themeShop.AddComponent<UpdateThemeReference>();
 		var containers = new[] { UI("ThemeContainer1", themeShop.transform), UI("ThemeContainer2", themeShop.transform) };
+		Array.ForEach(containers, container => container.transform.localPosition = new Vector3(-480, 0, 0));
 		ui.Txt_SelectTheme = Txt("Txt_SelectTheme", themeShop.transform);
 		string[][] names = { new[] { "Day", "Night", "Sunset" }, new[] { "Moon", "Mars", "Ice" } };
 		game.ThemeSelectionForModes = new ThemeSelection[2];

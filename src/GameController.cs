@@ -392,6 +392,7 @@ public class GameController : MonoBehaviour
 			yield return null;
 		}
 
+		uiController.Txt_Total_MissilesDestroyed.text = missilesDestroyed.ToString() + " x " + Per_missilesDestroyedScore;
 		if (CurrentGameMode == 1)
 		{
 			uiController.Txt_Total_CloseEncounter.text = closeEncounter.ToString() + " x " + Per_closeEncounterScore;
@@ -411,15 +412,14 @@ public class GameController : MonoBehaviour
 			}
 
 			uiController.Txt_Total_MissilesPassed.text = missilesPassed.ToString() + " x " + Per_missilesPassedScore;
-			if (missilesPassed > 0)
+			if (missilesPassed > 0 || missilesDestroyed > 0)
 			{
-				uiController.TotalScore += missilesPassed * Per_missilesPassedScore;
+				uiController.TotalScore += missilesPassed * Per_missilesPassedScore + missilesDestroyed * Per_missilesDestroyedScore;
 				uiController.UpdateFinalScore(uiController.TotalScore);
 			}
 		}
 		else
 		{
-			uiController.Txt_Total_MissilesDestroyed.text = missilesDestroyed.ToString() + " x " + Per_missilesDestroyedScore;
 			if (missilesDestroyed > 0)
 			{
 				uiController.TotalScore += missilesDestroyed * Per_missilesDestroyedScore;

@@ -19,11 +19,11 @@ public class Initializer : MonoBehaviour
     }
     void Start()
     {
+        PlayGamesPlatform.Activate();
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
             if (PlayerPrefs.GetInt("GoogleSign") == 0)
             {
-                PlayGamesPlatform.Activate();
                 PlayGamesAuthenticate();
             }
         }

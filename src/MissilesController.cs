@@ -367,11 +367,12 @@ public class MissilesController : MonoBehaviour
 
 	public void RemoveMissile(GameObject Missile)
 	{
-		// Deactivates the missile and returns it to the free list.
+		// Deactivates the missile and returns it to the free list, once: after ResetPools, or a
+		// second call in the same Update, it is already there.
 		Missile.SetActive(false);
 
-		MissilesPool.Add(Missile);
-		UsedMissilesPool.Remove(Missile);
+		if (UsedMissilesPool.Remove(Missile))
+			MissilesPool.Add(Missile);
 	}	
 }
 

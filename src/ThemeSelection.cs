@@ -102,7 +102,9 @@ public class ThemeSelection : MonoBehaviour
 
     void GetInitialPosition()
     {
-        for (int i = 0; i < Themes.Length; i++)
+        // SetThemes runs on every mode change: the cards are laid out the first time only, and
+        // later calls keep the carousel where it was.
+        for (int i = SortedTheme.Count; i < Themes.Length; i++)
         {
             if ((Themes.Length - i) > (Themes.Length - 1))
             {

@@ -122,8 +122,9 @@ public class JobTests : GameTest
 		int Line(string name) => Text(name).Split(" x ").Select(int.Parse).Aggregate((a, b) => a * b);
 		int bonus = Line("Txt_Total_BonusCollected");
 		Assert.True(bonus > 0);
-		Assert.Equal(Line("Txt_Total_DistanceCovered") + bonus + Line("Txt_Total_CloseEncounter") + Line("Txt_Total_MissilesPassed"), int.Parse(Text("Txt_FinalScore")));
-		Assert.Equal(Text("Txt_LastScore"), "Last: " + PlayerPrefs.GetInt("1bestScore"));
+		Assert.Equal(Line("Txt_Total_DistanceCovered") + bonus + Line("Txt_Total_CloseEncounter") + Line("Txt_Total_MissilesPassed") + Line("Txt_Total_MissilesDestroyed"), int.Parse(Text("Txt_FinalScore")));
+		Assert.Equal(Text("Txt_LastScore"), "Last: " + Text("Txt_FinalScore"));
+		Assert.Equal(int.Parse(Text("Txt_FinalScore")), PlayerPrefs.GetInt("1bestScore"));
 		Assert.Equal(500, PlayerPrefs.GetInt("2bestScore"));
 		Assert.Equal(bonus, game.totalCurrency);
 		Do("press UIController.OnClick_GameOverScreen", "wait 1");

@@ -187,4 +187,51 @@ public class RuleTests : GameTest
 		Do("wait 0.3");
 		Assert.Equal(260, missile.transform.eulerAngles.z, 1);
 	}
+
+	[Fact]
+	public void EveryDefendGameEndsWhenTheIslandIsDestroyed()
+	{
+		Launch();
+		UnityEngine.Random.InitState(3);
+		Do("press UIController.SelectGameMode 2", "wait 1");
+		for (int run = 1; run <= 4; run++)
+		{
+			Do("tap");
+			for (int second = 0; second < 200 && GameController.isGamePlaying; second++)
+			{
+				Do("wait 1");
+			}
+			Assert.False(GameController.isGamePlaying);
+			Do("wait 0.6", "press UIController.CancelRewarded", "wait 1", "press UIController.BtnBackToMM", "wait 1");
+		}
+	}
+
+	[Fact]
+	public void ACarouselKeepsItsThreeCardsAcrossModeChanges()
+	{
+		Launch(Prefs("totalStarCollected=1000"));
+		Do("press UIController.GIMenuOpen ThemeShop", "wait 0.5", "press UIController.OnSwipeLeft", "press UIController.GIMenuClose ThemeShop");
+		Do("press UIController.SelectGameMode 2", "wait 1", "press UIController.SelectGameMode 1", "wait 1");
+		Do("press UIController.GIMenuOpen ThemeShop", "wait 0.5");
+		var container = Find("ThemeContainer1").transform;
+		var labels = new List<string>();
+		for (int swipe = 0; swipe < 3; swipe++)
+		{
+			Do("press UIController.OnSwipeLeft", "wait 0.6");
+			labels.Add(Text("Txt_SelectTheme"));
+		}
+		Assert.Equal(3, labels.Distinct().Count());
+		Do("press UIController.OnSwipeLeft", "wait 0.6", "press UIController.Btn_SelectTheme");
+		var centred = container.Cast<Transform>().Single(card => container.localPosition.x + card.localPosition.x == 0);
+		Assert.Equal(1, PlayerPrefs.GetInt(centred.name + "isBought"));
+	}
+
+	[Fact]
+	public void SignInOnDemandWorksAfterAFailedAutomaticOne()
+	{
+		Launch(Prefs("GoogleSign=1"));
+		Do("press UIController.OnClick_ShowLeaderBoard", "press UIController.OnClick_ShowLeaderBoard");
+		Assert.Equal(0, Count("Error In Google SignIn"));
+		Assert.Equal(1, Count("Leaderboards:"));
+	}
 }
