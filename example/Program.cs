@@ -77,8 +77,28 @@ public static class Program
 		}
 	}
 
-	// What a button's OnClick does: calls a public method of the scene's script, then a frame runs.
+	// The scripts that the screens' buttons call.
+	static readonly string[] ButtonScripts = { "UIController", "CharacterSelection", "GiftsController", "RateUsController" };
+
+	// What a button's OnClick does: calls a public method of one of those scripts, then the
+	// button's second call that the scene holds, then a frame runs.
 	static void Press(string target, string arg)
+	{
+		if (!ButtonScripts.Contains(target.Split('.')[0]))
+		{
+			Console.WriteLine("No button calls " + target);
+			return;
+		}
+		Call(target, arg);
+		if (Scenes.SecondCalls.TryGetValue(target, out var second))
+		{
+			var words = second.Split(' ');
+			Call(words[0], words.Length > 1 ? words[1] : arg);
+		}
+		Engine.Frame();
+	}
+
+	static void Call(string target, string arg)
 	{
 		var parts = target.Split('.');
 		var script = Engine.Objects.SelectMany(g => g.GetComponents<MonoBehaviour>()).First(s => s.GetType().Name == parts[0]);
@@ -88,7 +108,6 @@ public static class Program
 			: typeof(GameObject) == type ? Engine.Objects.First(g => g.name == arg)
 			: Convert.ChangeType(arg, type);
 		method.Invoke(script, value == null ? null : new[] { value });
-		Engine.Frame();
 	}
 
 	static void Screen()

@@ -14,6 +14,14 @@ public static class Scenes
 	// The UI panels, for the host's "screen" command.
 	public static readonly List<GameObject> Panels = new List<GameObject>();
 
+	// The buttons' second OnClick calls, which list the panel that the first opened for the back
+	// key; with no object named, the first call's.
+	public static readonly Dictionary<string, string> SecondCalls = new Dictionary<string, string>
+	{
+		["UIController.GIMenuOpen"] = "UIController.AddMainPanel",
+		["UIController.WatchVideo"] = "UIController.AddAdsPanel WatchAdUI",
+	};
+
 	public static void Register()
 	{
 		Engine.RegisterScene(0, Splash);
@@ -232,6 +240,7 @@ public static class Scenes
 			selection.ticks[i] = UI("Tick", selection.Planes[i].transform);
 			selection.ticks[i].SetActive(i == 0);
 			selection.Trails[i] = Obj("PlaneTrail" + (i + 1), plane.TrailObj.transform);
+			selection.Trails[i].SetActive(i == 0);
 		}
 
 		// The theme shop: one ThemeSelection a mode, three themes each, the first owned and centred.

@@ -188,13 +188,15 @@ public class JobTests : GameTest
 	public void BackKeyOnTheMenuClosesTheTopPanelThenQuitsWhenPressedTwice()
 	{
 		Launch();
-		Do("press UIController.GIMenuOpen PlaneShop", "press UIController.AddMainPanel PlaneShop", "wait 1");
+		Do("press UIController.GIMenuOpen PlaneShop", "wait 1");
 		Do("press CharacterSelection.SwipeLeft", "press CharacterSelection.OnClick_SelectedBtn", "press UIController.AddShopPanel buyStarsUI");
 		Do("key Escape");
 		Assert.False(ui.buyStarsUI.activeSelf);
 		Assert.True(Find("PlaneShop").activeSelf);
 		Do("key Escape");
 		Assert.False(Find("PlaneShop").activeSelf);
+		Do("press UIController.WatchVideo", "key Escape");
+		Assert.False(ui.WatchAdUI.activeSelf);
 
 		Do("wait 1", "key Escape", "wait 0.6", "key Escape");
 		Assert.False(Engine.quitRequested);
