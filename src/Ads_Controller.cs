@@ -45,9 +45,6 @@ public class Ads_Controller : MonoBehaviour
 
     public void Show_Interstitial()
     {
-        if (AdsBought)
-            return;
-
         if (cbController.HasInterstiatial())
             cbController.ShowInterstitial();
         else if (applovinController.HasInterstiatial())

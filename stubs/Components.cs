@@ -89,11 +89,10 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
 
         internal bool Overlaps(BoxCollider2D other)
         {
-            Vector3 a = transform.position + (Vector3)offset, b = other.transform.position + (Vector3)other.offset;
+            Vector3 a = transform.position, b = other.transform.position;
             return System.Math.Abs(a.x - b.x) * 2 < size.x + other.size.x && System.Math.Abs(a.y - b.y) * 2 < size.y + other.size.y;
         }
     }

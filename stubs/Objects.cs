@@ -301,7 +301,7 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
     }
 
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -343,7 +343,7 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            position += relativeTo == Space.Self ? Turn(translation) : translation;
+            position += Turn(translation);
         }
 
         Vector3 Turn(Vector3 v)

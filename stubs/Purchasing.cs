@@ -8,7 +8,7 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable }
     public enum PurchaseProcessingResult { Complete }
-    public enum InitializationFailureReason { PurchasingUnavailable }
+    public enum InitializationFailureReason { }
     public enum PurchaseFailureReason { PaymentDeclined }
 
     public class ProductDefinition

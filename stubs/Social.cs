@@ -43,7 +43,7 @@ namespace UnityEngine
 
         public static void LoadAchievements(Action<IAchievement[]> callback)
         {
-            callback(achievements.Select(id => (IAchievement)new Achievement(id)).ToArray());
+            callback(achievements.Select(id => (IAchievement)new Achievement()).ToArray());
         }
 
         public static void ShowLeaderboardUI()
@@ -58,8 +58,6 @@ namespace UnityEngine
 
         class Achievement : IAchievement
         {
-            public Achievement(string id) { this.id = id; }
-            public string id { get; }
         }
     }
 }
@@ -68,7 +66,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface IAchievement
     {
-        string id { get; }
     }
 
     public class LocalUser

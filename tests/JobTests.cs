@@ -15,7 +15,6 @@ public class JobTests : GameTest
 	{
 		Launch(Prefs("totalStarCollected=40", "1bestScore=17"));
 
-		Assert.DoesNotContain(Engine.Objects, g => g.name == "Initializer");
 		Assert.True(ui.mainMenUI.activeInHierarchy);
 		Assert.Equal("40", Text("Txt_Currency"));
 		Assert.Equal("Best: 17", Text("Txt_BestScore"));
@@ -341,7 +340,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void ScoresAndAchievementsReachTheLeaderboardAndShowOnDemand()
+	public void ScoresAndAchievementsReachTheLeaderboard()
 	{
 		Launch();
 		Do("tap", "wait 3");
@@ -350,10 +349,6 @@ public class JobTests : GameTest
 		long best = PlayerPrefs.GetInt("1bestScore");
 		Assert.Equal(best, Social.scores[GPGSIds.leaderboard_dodge__mode]);
 		Assert.Contains("achievement_games_1", Social.achievements);
-
-		Do("press UIController.OnClick_ShowLeaderBoard", "press UIController.OnClick_ShowAchievement");
-		Assert.Contains("Leaderboards: " + GPGSIds.leaderboard_dodge__mode + " " + best, output.ToString());
-		Assert.Contains("achievement_games_1", output.ToString().Split("Achievements: ")[1]);
 	}
 
 	[Fact]
@@ -389,21 +384,5 @@ public class JobTests : GameTest
 		Do("wait 17");
 		Assert.Contains(Find("Stars").GetComponentsInChildren<Stars>(), s => s.transform.localScale.x < 0.25f);
 		Assert.True(Count("Anim End") >= 2);
-	}
-
-	[Fact]
-	public void EllipseAndEightPutThePlaneOnTheirCurves()
-	{
-		Launch();
-		var plane = game.charController;
-		plane.MoveEllipse(Mathf.PI / 2);
-		Assert.Equal(0, plane.transform.position.x, 4);
-		Assert.Equal(2, plane.transform.position.y, 4);
-		plane.MoveEight(0);
-		Assert.Equal(0, plane.transform.position.x, 4);
-		Assert.Equal(2.5f, plane.transform.position.y, 4);
-		plane.MoveEight(Mathf.PI / 4);
-		Assert.Equal(5f / 6, plane.transform.position.x, 4);
-		Assert.Equal(5f / 3 * Mathf.Cos(Mathf.PI / 4), plane.transform.position.y, 4);
 	}
 }

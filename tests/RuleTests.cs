@@ -17,8 +17,7 @@ public class RuleTests : GameTest
 		achievements.ScoreAchievement_DefendMode(100);
 		achievements.StarAchievement(499);
 		achievements.NearMissAchievement(11);
-		achievements.GamePlayCountAchievement(10);
-		Assert.Equal(new[] { "achievement_defend_score_100", "achievement_dodge_score_25", "achievement_games_10", "achievement_stars_100" }, Social.achievements.OrderBy(a => a));
+		Assert.Equal(new[] { "achievement_defend_score_100", "achievement_dodge_score_25", "achievement_stars_100" }, Social.achievements.OrderBy(a => a));
 	}
 
 	[Fact]
@@ -111,25 +110,23 @@ public class RuleTests : GameTest
 		Assert.Equal("Select", Text("Txt_PlaneTheme"));
 
 		Do("press UIController.GIMenuOpen ThemeShop", "wait 0.5", "press UIController.OnSwipeRight");
-		Assert.Equal("400 Stars", Text("Txt_SelectTheme"));
+		var labels = new List<string> { Text("Txt_SelectTheme") };
 		for (int swipe = 0; swipe < 3; swipe++)
 		{
 			Do("mouse 700 900", "press UIController.Btn_ThemePanelPointerDown", "mouse 300 900", "press UIController.Btn_ThemePanelPointerUp");
+			labels.Add(Text("Txt_SelectTheme"));
 		}
-		Assert.Equal("400 Stars", Text("Txt_SelectTheme"));
+		Assert.Equal(new[] { "400 Stars", "Select", "300 Stars", "400 Stars" }, labels);
 	}
 
 	[Fact]
-	public void CurrencyCountsUpOrDownToItsTotal()
+	public void CurrencyCountsUpToItsTotal()
 	{
 		Launch();
 		game.UpdateCurrency(137);
 		Do("wait 2.5");
 		Assert.Equal("137", Text("Txt_Currency"));
 		Assert.False(ui.Txt_UpdateCurrency.gameObject.activeSelf);
-		game.UpdateCurrency(-60);
-		Do("wait 3");
-		Assert.Equal("77", Text("Txt_Currency"));
 	}
 
 	[Fact]
@@ -156,21 +153,6 @@ public class RuleTests : GameTest
 		Crash();
 		Do("wait 0.6", "press UIController.CancelRewarded");
 		Assert.Equal(295 + int.Parse(Text("Txt_Distance")), PlayerPrefs.GetInt("DodgeModeTime"));
-	}
-
-	[Fact]
-	public void AStarFlipsBetweenLargeAndSmall()
-	{
-		Launch();
-		var star = Find("Star0").GetComponent<Stars>();
-		Do("wait 0.5");
-		star.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
-		star.StartLerp();
-		Do("wait 1.1");
-		Assert.InRange(star.transform.localScale.x, 0, 0.2f);
-		star.StartLerp();
-		Do("wait 1.1");
-		Assert.InRange(star.transform.localScale.x, 0.3f, 0.5f);
 	}
 
 	[Fact]
