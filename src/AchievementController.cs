@@ -72,6 +72,22 @@ public class AchievementController : MonoBehaviour
     void Awake()
     {
         _instance = this;
+
+        // On iOS the achievements are reported with the iOS keys and lists.
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            BuyPlane_Key = IOS_BuyPlane_Key;
+            BuyTheme_Key = IOS_BuyTheme_Key;
+            MissilesHitEachOther_Key = IOS_MissilesHitEachOther_Key;
+            Survive5SeekerMissile_Key = IOS_Survive5SeekerMissile_Key;
+            FiveMinutesInDodge_Key = IOS_FiveMinutesInDodge_Key;
+            FiveMinutesInDefend_Key = IOS_FiveMinutesInDefend_Key;
+            ScoreAchievements_DodgeMode = IOS_ScoreAchievements_DodgeMode;
+            ScoreAchievements_DefendMode = IOS_ScoreAchievements_DefendMode;
+            Stars_Achievements = IOS_Stars_Achievements;
+            NearMiss_Achievements = IOS_NearMiss_Achievements;
+            GamePlayCount_Achievements = IOS_GamePlayCount_Achievements;
+        }
     }
 
     #region ScoreAchievements

@@ -90,9 +90,15 @@ public class AudioController : MonoBehaviour
     public void PlayEffect(string effectName, float volume = 0.8f)
     {
         if (effectName == "StopAllSound")
+        {
             StopAllSound();
+            return;
+        }
         else if (effectName == "ResumeSound")
+        {
             ResumeSound();
+            return;
+        }
 
         if (!isSFXEnabled)
             return;
@@ -239,6 +245,10 @@ public class AudioController : MonoBehaviour
 
         if (isSFXEnabled)
             StopAllSFX();
+
+        // Muting for an ad changes no setting: the saved ones stay as the player left them.
+        PlayerPrefs.SetInt(Constants.sound_Off_Key, isSoundEnabled ? 0 : 1);
+        PlayerPrefs.SetInt(Constants.sfx_Off_Key, isSFXEnabled ? 0 : 1);
     }
 
     public void UnMuteAllSound()

@@ -25,7 +25,7 @@ public class CharacterSelection : MonoBehaviour
     private CharCard charCard;
 
     //Swipe Values
-    private readonly float SwipeAmount;
+    private readonly float SwipeAmount=50f;
     private Vector2 firstPressPos;
     private Vector2 secondPressPos;
     private Vector2 currentSwipe;

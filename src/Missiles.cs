@@ -90,8 +90,8 @@ public class Missiles : MonoBehaviour
 				spawnWarning = true;
 			}
 
-			// The shield is checked before the base. Hit radii are 0.6 for the shield and 1.0 for
-			// the base.
+			// The shield is checked before the base, and a missile that the shield stopped does not
+			// hit the base too. Hit radii are 0.6 for the shield and 1.0 for the base.
 			if (Vector3.Distance(transform.position, transform_shield.position) < .6f)
 			{				
 				if (missileType == MissileType.Medium_And_Follows_Plane_A_Tiny_Bit)
@@ -108,8 +108,7 @@ public class Missiles : MonoBehaviour
 				DestroyMissile();
 				missilesController.RemoveMissile(this.gameObject);
 			}
-
-			if (Vector3.Distance(transform.position, transform_base.position) < 1.0f)
+			else if (Vector3.Distance(transform.position, transform_base.position) < 1.0f)
 			{
 				gameController.MissileHitWorld();
 				DestroyMissile();

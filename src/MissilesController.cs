@@ -367,8 +367,8 @@ public class MissilesController : MonoBehaviour
 
 	public void RemoveMissile(GameObject Missile)
 	{
-		// Deactivates the missile and returns it to the free list, once: after ResetPools, or a
-		// second call in the same Update, it is already there.
+		// Deactivates the missile and returns it to the free list, once: after ResetPools it is
+		// already there.
 		Missile.SetActive(false);
 
 		if (UsedMissilesPool.Remove(Missile))

@@ -47,7 +47,7 @@ public class ThemeSelection : MonoBehaviour
     private readonly float initalXValue;
 
     //Swipe Values
-    private readonly float SwipeAmount;
+    private readonly float SwipeAmount=50f;
     private Vector2 firstPressPos;
     private Vector2 secondPressPos;
     private Vector2 currentSwipe;
@@ -88,7 +88,7 @@ public class ThemeSelection : MonoBehaviour
         for (int i = 0; i < themeIndex; i++)
         {
             yield return new WaitForSeconds(0.5f);
-            SwipeRight();
+            SwipeLeft();
         }
     }
 

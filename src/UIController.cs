@@ -102,6 +102,7 @@ public class UIController : MonoBehaviour
 
     Vector2 defaultEffectsPosition;
     Vector2 default_UpdateFinalScore;
+    Vector2 default_UpdateCurrency;
     string Currency_Count;
     int difference;
     int step = 1;
@@ -139,6 +140,7 @@ public class UIController : MonoBehaviour
         MainMenuAnim();
         defaultEffectsPosition = Prefab_scoreEffect.rectTransform.position;
         default_UpdateFinalScore = Txt_UpdateFinalScore.transform.localPosition;
+        default_UpdateCurrency = Txt_UpdateCurrency.transform.localPosition;
         gameController = GameController._instance;
 
         for (int i = 0; i < 20; i++)
@@ -539,7 +541,7 @@ public class UIController : MonoBehaviour
             Txt_UpdateCurrency.text += difference;
 
             Txt_UpdateCurrency.gameObject.SetActive(true);
-            Txt_UpdateCurrency.rectTransform.DOLocalMoveY(Txt_UpdateCurrency.transform.localPosition.y + 5, 0.2f).OnComplete(() =>
+            Txt_UpdateCurrency.rectTransform.DOLocalMoveY(default_UpdateCurrency.y + 5, 0.2f).OnComplete(() =>
             {
                 Txt_Currency.rectTransform.DOShakeScale(0.5f, 0.3f, 10, 90, true);
                 InvokeRepeating("AnimateCurrency", 0.03f, repeatRate);

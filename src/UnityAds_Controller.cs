@@ -17,7 +17,7 @@ public class UnityAds_Controller : MonoBehaviour
     
     public bool HasRewarded()
     {
-        if(Advertisement.IsReady())
+        if(Advertisement.IsReady("rewardedVideo"))
             return true;
         else {
             return false;
@@ -44,6 +44,7 @@ public class UnityAds_Controller : MonoBehaviour
                 Debug.Log( "Video completed - Offer a reward to the player" );
 
                 Ads_Controller.instance.RewardEvent();
+                Ads_Controller.instance.VIDEO_END();
             }
             else if (result == ShowResult.Skipped) {
                 Debug.LogWarning( "Video was skipped - Do NOT reward the player" );
@@ -52,6 +53,7 @@ public class UnityAds_Controller : MonoBehaviour
 			}
             else if (result == ShowResult.Failed) {
                 Debug.LogError( "Video failed to show" );
+                Ads_Controller.instance.VIDEO_END();
             }
         }
     #endregion

@@ -108,6 +108,8 @@ namespace UnityEngine.Advertisements
     {
         public static bool IsReady() => true;
 
+        public static bool IsReady(string placementId) => true;
+
         public static void Show() => Console.WriteLine("Unity Ads: interstitial shown");
 
         public static void Show(string placementId, ShowOptions showOptions)

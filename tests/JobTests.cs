@@ -60,9 +60,11 @@ public class JobTests : GameTest
 		Do("press UIController.SelectGameMode 2", "wait 1", "tap");
 		Assert.True(game.Mode2_Base_Shield.gameObject.activeInHierarchy);
 
-		NextMissile().transform.position = game.charController.spr_Shield.transform.position;
+		// Within the shield's reach and the island's at once: the shield stops it.
+		NextMissile().transform.position = game.charController.spr_Shield.transform.position * 0.65f;
 		Engine.Frame();
 		Assert.Equal("3", Text("Txt_CurrentScore"));
+		Assert.Equal(5, game.shield.currenHealth);
 
 		NextMissile().transform.position = Vector3.zero;
 		Do("wait 1.1");
@@ -265,6 +267,11 @@ public class JobTests : GameTest
 		Do("press UIController.SelectGameMode 1", "wait 1.1");
 		Assert.True(Find("ThemeNight").activeSelf);
 		Assert.Equal("Night", game._ThemeSelection.ThemeName);
+		// The carousel turns to the saved theme.
+		Do("press UIController.GIMenuOpen ThemeShop", "wait 0.5");
+		game._ThemeSelection.StartCoroutine(game._ThemeSelection._waitForRefrences());
+		Do("wait 0.6", "press UIController.Btn_SelectTheme");
+		Assert.Equal("Selected", Text("Txt_SelectTheme"));
 	}
 
 	[Fact]

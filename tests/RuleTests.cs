@@ -102,7 +102,11 @@ public class RuleTests : GameTest
 	public void PlaneAndThemeCarouselsWrapAround()
 	{
 		Launch();
-		Do("press UIController.GIMenuOpen PlaneShop", "wait 0.5", "press CharacterSelection.SwipeRight");
+		Do("press UIController.GIMenuOpen PlaneShop", "wait 0.5");
+		// A tap whose finger drifts a little is no swipe.
+		Do("mouse 500 900", "press CharacterSelection.OnClick_PointerDown", "mouse 490 900", "press CharacterSelection.OnClick_PointerUp");
+		Assert.Equal(0, game.charSelection.SelectedIndex);
+		Do("press CharacterSelection.SwipeRight");
 		Assert.Equal(12, game.charSelection.SelectedIndex);
 		Assert.Equal("1200 Stars", Text("Txt_PlaneTheme"));
 		Do("press CharacterSelection.SwipeLeft");
@@ -110,6 +114,7 @@ public class RuleTests : GameTest
 		Assert.Equal("Select", Text("Txt_PlaneTheme"));
 
 		Do("press UIController.GIMenuOpen ThemeShop", "wait 0.5", "press UIController.OnSwipeRight");
+		Do("mouse 500 900", "press UIController.Btn_ThemePanelPointerDown", "mouse 490 900", "press UIController.Btn_ThemePanelPointerUp");
 		var labels = new List<string> { Text("Txt_SelectTheme") };
 		for (int swipe = 0; swipe < 3; swipe++)
 		{
