@@ -43,7 +43,7 @@ public class AchievementController : MonoBehaviour
     [SerializeField]
     private string IOS_FiveMinutesInDefend_Key;
 
-    [HeaderAttribute("---- Android ----")]
+    [Header("---- Android ----")]
     [SerializeField]
     private List<AchievementTypes> ScoreAchievements_DodgeMode = new List<AchievementTypes>();
     [SerializeField]
@@ -55,7 +55,7 @@ public class AchievementController : MonoBehaviour
     [SerializeField]
     private List<AchievementTypes> GamePlayCount_Achievements = new List<AchievementTypes>();
 
-    [HeaderAttribute("---- IOS ----")]
+    [Header("---- IOS ----")]
     [SerializeField]
     private List<AchievementTypes> IOS_ScoreAchievements_DodgeMode = new List<AchievementTypes>();
     [SerializeField]

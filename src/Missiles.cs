@@ -205,15 +205,11 @@ public class Missiles : MonoBehaviour
 		// Example: from 170 to -175 (gap -345) the target becomes 185, a 15 degree turn.
 		if (finalRotateAngle.z - initialRotateAngle.z < -180)
 		{
-			var _z = (float)finalRotateAngle.z;
-			_z = 360 + _z;
-			finalRotateAngle = new Vector3(finalRotateAngle.x, finalRotateAngle.y, _z);
+			finalRotateAngle = new Vector3(finalRotateAngle.x, finalRotateAngle.y, 360 + finalRotateAngle.z);
 		}
 		else if (finalRotateAngle.z - initialRotateAngle.z > 180)
 		{
-			var _z = (float)finalRotateAngle.z;
-			_z -= 360;
-			finalRotateAngle = new Vector3(finalRotateAngle.x, finalRotateAngle.y, _z);
+			finalRotateAngle = new Vector3(finalRotateAngle.x, finalRotateAngle.y, finalRotateAngle.z - 360);
 		}
 
 		deviateStartTime = 0;
