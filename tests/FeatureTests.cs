@@ -6,9 +6,10 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// One test a job, driven as a player would through the example's scenes and commands.
+/// One test for each thing the game offers a player, driven as a player would through the
+/// example's scenes and commands.
 /// </summary>
-public class JobTests : GameTest
+public class FeatureTests : GameTest
 {
 	[Fact]
 	public void SplashLoadsTheMenuWithStarsBestScoreAndGift()
