@@ -106,9 +106,7 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool IsReady() => true;
-
-        public static bool IsReady(string placementId) => true;
+        public static bool IsReady(string placementId = null) => true;
 
         public static void Show() => Console.WriteLine("Unity Ads: interstitial shown");
 
